@@ -63,6 +63,7 @@ public class PlayerController : MonoBehaviour
         {
             score += Time.deltaTime * 100;
             scoreDisplay = (int)score;
+            highscore.score = scoreDisplay;
             text.text = scoreDisplay + "";
         }
         if (getInput)
