@@ -1,5 +1,5 @@
-// The host's part of Unity for the game in src/: builds the Menu and Game scenes in code, as their
-// scene files would, runs the frames, and reads typed commands as the keyboard and the buttons.
+// The host's part of Unity: builds the Menu and Game scenes in code, as their scene files would,
+// runs the frames, and reads typed commands as the keyboard and the buttons.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -50,9 +50,7 @@ public static class Scenes
     static void BuildGame()
     {
         var player = Add<PlayerController>("Player");
-        var body = player.gameObject.AddComponent<Rigidbody2D>();
-        body.gravityScale = 0;
-        body.constraints = RigidbodyConstraints2D.FreezeRotation;
+        player.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
         player.gameObject.AddComponent<BoxCollider2D>();
         player.gameObject.AddComponent<Animator>();
         player.gameObject.AddComponent<AudioSource>().clip = new AudioClip { name = "hit" };
@@ -101,7 +99,7 @@ public static class Scenes
         return obj.AddComponent<T>();
     }
 
-    // A prefab tile, 2.5 wide: ten cover the screen.
+    // Ten tiles cover the screen.
     static GameObject Tile(string name, int layer, bool trigger)
     {
         var tile = Add<SpriteRenderer>(name).gameObject;
