@@ -191,9 +191,9 @@ public static class PlayerPrefs
     static Dictionary<string, int> ints = File.Exists(file) ? File.ReadLines(file).Select(l => l.Split('=')).ToDictionary(p => p[0], p => int.Parse(p[1])) : new();
 
     public static int GetInt(string key, int defaultValue = 0) => ints.GetValueOrDefault(key, defaultValue);
-    public static void SetInt(string key, int value) { ints[key] = value; Save(); }
-    public static void Save() => File.WriteAllLines(file, ints.Select(p => p.Key + "=" + p.Value));
-    public static void DeleteAll() { ints.Clear(); Save(); }
+    public static void SetInt(string key, int value) { ints[key] = value; File.WriteAllLines(file, ints.Select(p => p.Key + "=" + p.Value)); }
+    public static void Save() { } // SetInt has written it already.
+    public static void DeleteAll() { ints.Clear(); File.Delete(file); }
 }
 
 public static class Application
