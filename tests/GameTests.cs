@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The jobs of ../shared/JOBS.md, in the scenes that example/ builds, run by the stand-in's frames.
+// What the game does, in the scenes that example/ builds, run by the stand-in's frames.
 public class GameTests
 {
     public GameTests()
